@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial of three pages, each advanced by any key; the game stays frozen until the last one.
+/// </summary>
+public class Tutorial : Singleton<Tutorial>
+{
+    [SerializeField] private GameObject panel;
+
+    public bool InTutorial = true;
+
+    [SerializeField] private GameObject image1;
+    [SerializeField] private GameObject image2;
+    [SerializeField] private GameObject image3;
+    private int temp = 0;
+
+    private void Start()
+    {
+        // Freezes the game until the final page is dismissed.
+        Time.timeScale = 0f;    
+    }
+
+    private void Update()
+    {
+        // Input is still read while timeScale is 0, so pages can be turned during the freeze.
+        if (Input.anyKeyDown)
+        {
+            if (temp == 0)
+            {
+                Singleton<AudioManager>.Instance.PlaySFX("FlipPage");
+                image1.SetActive(false);
+                temp++;
+                return;
+            }
+
+            if (temp == 1)
+            {
+                Singleton<AudioManager>.Instance.PlaySFX("FlipPage");
+                image2.SetActive(false);
+                temp++;
+                return;
+            }
+
+            // After this step temp stays at 2, so further key presses replay the sound and re-run
+            // the close.
+            if (temp == 2)
+            {
+                Singleton<AudioManager>.Instance.PlaySFX("PageFlip");
+                panel.gameObject.SetActive(false);
+                Time.timeScale = 1f;
+                InTutorial = false;
+                return;
+            }
+        }
+    }
+}
