@@ -36,6 +36,7 @@ public class HealthHeart : MonoBehaviour
 
     private void Update()
     {
+        AnimateFloating();
     }
 
     private void AnimateFloating()

@@ -54,5 +54,6 @@ public class PreGameOverlayManager : MonoBehaviour
         {
             gameCanvas.SetActive(true);
         }
+        GameManager.Instance.StartGame();
     }
 }
