@@ -105,6 +105,7 @@ public static class MainScene
         spawner.jumpingSpiderOBJ = SpiderPrefab<JumpingSpider>("JumpingSpider", prefabs.transform);
         spawner.toughSpiderOBJ = SpiderPrefab<ToughSpider>("ToughSpider", prefabs.transform);
         spawner.cameraPos = camera.transform;
+        // ready is saved false, so the first spider waits for the delay that Start begins.
         Set(spawner, ("catTransform", cat.transform), ("ready", false));
         pauseManager.pauseOverlay = pauseOverlay;
         gameOverManager.gameOverCanvas = gameOverCanvas;
