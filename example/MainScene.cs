@@ -60,8 +60,6 @@ public static class MainScene
         var exitButton = Make("ExitButton", pauseOverlay.transform, typeof(Button));
         pauseOverlay.SetActive(false);
 
-        // The managers come after the canvases, so they update after Tutorial, whose close runs
-        // again on any key and would undo PauseManager's freeze on Escape.
         var gameManager = Make("GameManager", null, typeof(GameManager)).GetComponent<GameManager>();
         var uiManager = Make("UIManager", null, typeof(UIManager)).GetComponent<UIManager>();
         Make("LeaderboardManager", null, typeof(LeaderboardManager));

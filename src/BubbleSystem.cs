@@ -143,9 +143,9 @@ public class BubbleSystem : MonoBehaviour
         }
 
         BubbleController bubbleController = Instantiate(_bubblePrefab, worldPos, Quaternion.identity);
-        bubbleController.SetBubble(bubble);
+        bubbleController.SetBubble(Instantiate(bubble));
         bubbleController.Bubble.Speed *= UnityEngine.Random.Range(0.9f, 1.1f);
-        StartCoroutine(BlowUpBubble(bubbleController));
+        bubbleController.StartCoroutine(BlowUpBubble(bubbleController));
         // The empty lifespan starts at spawn, so the growing time counts against it.
         bubbleController.StartEmptyBubbleDestroy();
         bubbleController.OnBubbleExplode.AddListener(OnBubbleExplode);

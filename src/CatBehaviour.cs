@@ -30,7 +30,7 @@ public class CatBehaviour : Singleton<CatBehaviour>
         {
             // The replaced state's delay keeps running. Removing its listeners stops it from
             // triggering a second transition.
-            currentState.OnFinish.RemoveAllListeners();
+            currentState.OnFinish?.RemoveAllListeners();
         }
         Debug.Log("Starting new state " + newState.GetType().Name);
         currentState = newState;

@@ -38,8 +38,7 @@ public class PreGameOverlayManager : MonoBehaviour
         if (string.IsNullOrEmpty(playerName))
         {
             Debug.LogWarning("Player name is empty. Setting to default.");
-            // The suffix is added again when stored, so an empty name ends up with it twice.
-            playerName = "Player" + phrase;
+            playerName = "Player";
         }
 
         Debug.Log("Player Name: " + playerName);

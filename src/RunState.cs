@@ -38,11 +38,11 @@ public class RunState : CatState
         Transform catTransform = CatBehaviour.Instance.transform;
         Vector3 destination = new Vector3(catTransform.position.x + movementDirection, catTransform.position.y, catTransform.position.z);
 
-        // Targets beyond x ±8.9 are mirrored. A cat at 6 running +5 would reach 11, so it goes to
-        // 1 instead.
+        // Targets beyond x ±8.9 are mirrored, and held within ±8.9. A cat at 6 running +5 would
+        // reach 11, so it goes to 1 instead.
         if (destination.x > 8.9f || destination.x < -8.9f)
         {
-            destination = new Vector3(catTransform.position.x - movementDirection, catTransform.position.y, catTransform.position.z);
+            destination = new Vector3(Mathf.Clamp(catTransform.position.x - movementDirection, -8.9f, 8.9f), catTransform.position.y, catTransform.position.z);
         }
 
         await CatBehaviour.Instance.MoveCat(SPEED, destination);

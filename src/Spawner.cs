@@ -72,7 +72,7 @@ public class Spawner : MonoBehaviour
                 jumpingSpider.cat = catTransform;
                 break;
             case 2:
-                var toughSpider = Instantiate(toughSpiderOBJ, pos, Quaternion.Euler(jumpingSpiderOBJ.transform.rotation.eulerAngles.x, jumpingSpiderOBJ.transform.rotation.eulerAngles.y, 0));
+                var toughSpider = Instantiate(toughSpiderOBJ, pos, Quaternion.Euler(toughSpiderOBJ.transform.rotation.eulerAngles.x, toughSpiderOBJ.transform.rotation.eulerAngles.y, 0));
                 toughSpider.cat = catTransform;
                 break;
         }

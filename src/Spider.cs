@@ -93,15 +93,15 @@ public class Spider : MonoBehaviour
             SetAnimationTrigger("RunState");
         }
 
-        // The player check runs in every state, including bubbled and mid-jump.
+        // The player check runs in every state, but a bubbled or mid-jump spider hurts no one.
         var casts = Physics2D.OverlapCircleAll(transform.position, _playerCastRadius, _castLayerMask);
 
         for (var i = 0; i < casts.Length; i++)
         {
-            if (casts[i] != null && casts[i].tag == _playerTag)
+            if (!isBubbled && !inJump && casts[i] != null && casts[i].tag == _playerTag)
             {
-                // Hurts once per overlapping player collider found this step; Jump is ignored
-                // while inJump is set, but HurtCat is not.
+                // Hurts once per touch: Jump sets inJump, which holds off further hits until it
+                // ends.
                 Singleton<CatBehaviour>.Instance.HurtCat();
                 Jump(casts[i].transform.position);
                 _lineRenderer.enabled = false;

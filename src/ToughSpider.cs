@@ -16,10 +16,13 @@ public class ToughSpider : Spider
     }
 
     /// <summary>
-    /// Calls Move without the InGame check the base FixedUpdate has.
+    /// Calls Move only in play, as the base FixedUpdate does.
     /// </summary>
     private void FixedUpdate()
     {
+        if (!GameManager.InGame)
+            return;
+
         base.Move();
     }
 

@@ -41,14 +41,14 @@ public class Tutorial : Singleton<Tutorial>
                 return;
             }
 
-            // After this step temp stays at 2, so further key presses replay the sound and re-run
-            // the close.
+            // After this step temp is 3, so further key presses leave timeScale to the pause.
             if (temp == 2)
             {
                 Singleton<AudioManager>.Instance.PlaySFX("PageFlip");
                 panel.gameObject.SetActive(false);
                 Time.timeScale = 1f;
                 InTutorial = false;
+                temp++;
                 return;
             }
         }

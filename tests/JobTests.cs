@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,11 @@ public class JobTests : GameTest
         Player.PressKey("Return");
         Assert.Null(Line("TutorialPanel"));
         Assert.Equal(1f, Time.timeScale);
+
+        // Once closed, the tutorial leaves a pause alone.
+        Player.PressKey("Escape");
+        Player.PressKey("Return");
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
@@ -60,6 +66,8 @@ public class JobTests : GameTest
         Player.Click(960f, 700f);
         var bubble = Find<BubbleController>();
         Assert.True(bubble.transform.localScale.x < 1f);
+        // The bubble's speed varies; the asset's stays.
+        Assert.Equal(1f, ((List<Bubble>)typeof(BubbleSystem).GetField("_primaryBubbles", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<BubbleSystem>()))[0].Speed);
         var y = bubble.transform.position.y;
 
         Player.Wait(1f);
@@ -161,6 +169,10 @@ public class JobTests : GameTest
         Assert.False(GameManager.InGame);
         Assert.Contains("text=\"Score: 1\"", Line("FinalScore"));
         Assert.Contains("\"playerName\": \"Bob (", File.ReadAllText(Path.Combine(Application.persistentDataPath, "leaderboard.json")));
+
+        // A hurt after death doesn't fail, and the cat stays dead.
+        Assert.DoesNotContain("Exception", Log(() => Player.PressKey("Space")));
+        Assert.Contains("anim=DeathState", Line("Cat"));
     }
 
     [Fact]

@@ -8,12 +8,12 @@ using Object = UnityEngine.Object;
 public class RuleTests : GameTest
 {
     [Fact]
-    public void AnEmptyNameGetsTheDefaultNameWithTheTimeTwice()
+    public void AnEmptyNameGetsTheDefaultNameWithTheTime()
     {
         Player.TypeText("");
         Player.PressButton("StartButton");
 
-        Assert.Matches(@"^Player \(\d\d:\d\d\) \(\d\d:\d\d\)$", PlayerPrefs.GetString("PlayerName", null));
+        Assert.Matches(@"^Player \(\d\d:\d\d\)$", PlayerPrefs.GetString("PlayerName", null));
     }
 
     [Fact]
@@ -60,5 +60,26 @@ public class RuleTests : GameTest
         Assert.True(WaitFor(() => !faller, 2f));
         Assert.True(tough.transform.localScale.x >= 1.125f);
         Assert.True(jumper.transform.localScale.x <= 1.1f);
+    }
+
+    [Fact]
+    public void ACaughtSpiderHurtsNoOneAndTheToughOneHaltsAfterGameOver()
+    {
+        Play();
+        var spawner = Find<Spawner>();
+        var spider = Object.Instantiate(spawner.spiderObj, new Vector3(1.6f, 0f, 0f), Quaternion.identity);
+        var tough = Object.Instantiate(spawner.toughSpiderOBJ, new Vector3(-6f, 0f, 0f), Quaternion.identity);
+        spider.cat = tough.cat = Cat;
+
+        // A small bubble at x 1.1 catches the spider; the cat then walks into it as it rises.
+        Player.RightClick(960f + 1.1f / (5f * 16f / 9f) * 960f, 540f);
+        Assert.Equal("Bubble(Clone)", spider.transform.parent.name);
+        Player.HoldKey("D", 0.25f);
+        Assert.Equal(3f, Health);
+
+        Press("Alpha1", 3);
+        var x = tough.transform.position.x;
+        Player.Wait(0.3f);
+        Assert.Equal(x, tough.transform.position.x);
     }
 }

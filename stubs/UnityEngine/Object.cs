@@ -40,11 +40,16 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null);
 
         /// <summary>
-        /// Copies the whole hierarchy: new components with their field initialisers, then the
-        /// serialized fields, with references into the original hierarchy pointing at the copies.
+        /// Copies an asset field by field, or the whole hierarchy: new components with their field
+        /// initialisers, then the serialized fields, with references into the original hierarchy
+        /// pointing at the copies.
         /// </summary>
         private static T Clone<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
+            if (original is ScriptableObject)
+            {
+                return (T)original.MemberwiseClone();
+            }
             var source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             var copy = source.CopyTree(map);
