@@ -60,6 +60,15 @@ public abstract class GameTest : IDisposable
         return true;
     }
 
+    /// <summary>
+    /// The pixel that shows a world point: the camera sees 5 units above and below, on 1920 × 1080.
+    /// </summary>
+    protected static Vector2 ScreenPoint(Vector3 world)
+    {
+        var p = world - Camera.main.transform.position;
+        return new Vector2(960f + p.x / (5f * 16f / 9f) * 960f, 540f + p.y / 5f * 540f);
+    }
+
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     protected static float Health => Find<HealthHeartPanel>().health;

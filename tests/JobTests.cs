@@ -87,8 +87,8 @@ public class JobTests : GameTest
         Spider spider = null;
         Assert.True(WaitFor(() => (spider = Object.FindObjectsOfType(typeof(Spider)).Cast<Spider>()
             .FirstOrDefault(s => s.transform.position.y is > 2.5f and < 5.5f && Math.Abs(s.transform.position.x - Cat.position.x) < 4f)) != null, 30f));
-        var p = spider.transform.position - Camera.main.transform.position;
-        Player.Click(960f + p.x / (5f * 16f / 9f) * 960f, 540f + (p.y - 1.5f) / 5f * 540f);
+        var screen = ScreenPoint(spider.transform.position - new Vector3(0f, 1.5f, 0f));
+        Player.Click(screen.x, screen.y);
 
         Assert.True(WaitFor(() => Find<ScoreManager>().GetScore() == 10, 2f));
         Assert.Equal("Bubble(Clone)", spider.transform.parent.name);

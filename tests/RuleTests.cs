@@ -72,7 +72,8 @@ public class RuleTests : GameTest
         spider.cat = tough.cat = Cat;
 
         // A small bubble at x 1.1 catches the spider; the cat then walks into it as it rises.
-        Player.RightClick(960f + 1.1f / (5f * 16f / 9f) * 960f, 540f);
+        var screen = ScreenPoint(new Vector3(1.1f, 0f, 0f));
+        Player.RightClick(screen.x, screen.y);
         Assert.Equal("Bubble(Clone)", spider.transform.parent.name);
         Player.HoldKey("D", 0.25f);
         Assert.Equal(3f, Health);
