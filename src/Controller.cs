@@ -10,7 +10,7 @@ public class Controller : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            Singleton<CatBehaviour>.Instance.HurtCat();
+            CatBehaviour.Instance.HurtCat();
         }
         if (Input.GetKey(KeyCode.A))
         {
@@ -23,7 +23,7 @@ public class Controller : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.F2))
         {
-            Debug.Log(Singleton<SaveSystem>.Instance.Scores);
+            Debug.Log(SaveSystem.Instance.Scores);
         }
     }
 }

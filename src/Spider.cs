@@ -102,7 +102,7 @@ public class Spider : MonoBehaviour
             {
                 // Hurts once per touch: Jump sets inJump, which holds off further hits until it
                 // ends.
-                Singleton<CatBehaviour>.Instance.HurtCat();
+                CatBehaviour.Instance.HurtCat();
                 Jump(casts[i].transform.position);
                 _lineRenderer.enabled = false;
             }

@@ -27,7 +27,7 @@ public class Tutorial : Singleton<Tutorial>
         {
             if (temp == 0)
             {
-                Singleton<AudioManager>.Instance.PlaySFX("FlipPage");
+                AudioManager.Instance.PlaySFX("FlipPage");
                 image1.SetActive(false);
                 temp++;
                 return;
@@ -35,7 +35,7 @@ public class Tutorial : Singleton<Tutorial>
 
             if (temp == 1)
             {
-                Singleton<AudioManager>.Instance.PlaySFX("FlipPage");
+                AudioManager.Instance.PlaySFX("FlipPage");
                 image2.SetActive(false);
                 temp++;
                 return;
@@ -44,7 +44,7 @@ public class Tutorial : Singleton<Tutorial>
             // After this step temp is 3, so further key presses leave timeScale to the pause.
             if (temp == 2)
             {
-                Singleton<AudioManager>.Instance.PlaySFX("PageFlip");
+                AudioManager.Instance.PlaySFX("PageFlip");
                 panel.gameObject.SetActive(false);
                 Time.timeScale = 1f;
                 InTutorial = false;
