@@ -109,11 +109,11 @@ public class BubbleSystem : MonoBehaviour
         }
 
         // The list needs at least one entry. Next(0) gives 0, and indexing an empty list throws.
-        var bubbleContrIndex = _rand.Next(_primaryBubbles.Count);        
+        var bubbleIndex = _rand.Next(_primaryBubbles.Count);        
         if (canSpawnPrimary)
         {            
             StartCoroutine(PrimaryCooldownCoroutine());
-            SpawnBubble(_primaryBubbles[bubbleContrIndex]);
+            SpawnBubble(_primaryBubbles[bubbleIndex]);
         }
     }
 
@@ -124,11 +124,11 @@ public class BubbleSystem : MonoBehaviour
             return;
         }
 
-        var bubbleContrIndex = _rand.Next(_secondaryBubbles.Count);        
+        var bubbleIndex = _rand.Next(_secondaryBubbles.Count);        
         if (canSpawnSecondary)
         {            
             StartCoroutine(SecondaryCooldownCoroutine());
-            SpawnBubble(_secondaryBubbles[bubbleContrIndex]);
+            SpawnBubble(_secondaryBubbles[bubbleIndex]);
         }
     }
 

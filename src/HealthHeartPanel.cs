@@ -69,9 +69,9 @@ public class HealthHeartPanel : MonoBehaviour
     public void CreateEmptyHeart()
     {
         GameObject newHeart = Instantiate(heartPrefab, transform);
-        HealthHeart heartB = newHeart.GetComponent<HealthHeart>();
-        heartB.SetHeartImage(HeartStatus.Empty);
-        hearts.Add(heartB);
+        HealthHeart heart = newHeart.GetComponent<HealthHeart>();
+        heart.SetHeartImage(HeartStatus.Empty);
+        hearts.Add(heart);
     }
 
     public void ClearHearts()

@@ -33,7 +33,7 @@ public class PreGameOverlayManager : MonoBehaviour
     {
         playerName = nameInputField.text.Trim(); 
         // Time suffix tells apart runs by the same name.
-        var phrase = " (" + System.DateTime.Now.ToString("HH:mm") + ")";
+        var timeSuffix = " (" + System.DateTime.Now.ToString("HH:mm") + ")";
 
         if (string.IsNullOrEmpty(playerName))
         {
@@ -44,7 +44,7 @@ public class PreGameOverlayManager : MonoBehaviour
         Debug.Log("Player Name: " + playerName);
 
         // GameOverManager reads this key at game over for the leaderboard entry.
-        PlayerPrefs.SetString("PlayerName", playerName + phrase);
+        PlayerPrefs.SetString("PlayerName", playerName + timeSuffix);
 
         preGameOverlayCanvas.SetActive(false);
 

@@ -12,7 +12,7 @@ public class Tutorial : Singleton<Tutorial>
     [SerializeField] private GameObject image1;
     [SerializeField] private GameObject image2;
     [SerializeField] private GameObject image3;
-    private int temp = 0;
+    private int currentPage = 0;
 
     private void Start()
     {
@@ -25,30 +25,30 @@ public class Tutorial : Singleton<Tutorial>
         // Input is still read while timeScale is 0, so pages can be turned during the freeze.
         if (Input.anyKeyDown)
         {
-            if (temp == 0)
+            if (currentPage == 0)
             {
                 AudioManager.Instance.PlaySFX("FlipPage");
                 image1.SetActive(false);
-                temp++;
+                currentPage++;
                 return;
             }
 
-            if (temp == 1)
+            if (currentPage == 1)
             {
                 AudioManager.Instance.PlaySFX("FlipPage");
                 image2.SetActive(false);
-                temp++;
+                currentPage++;
                 return;
             }
 
-            // After this step temp is 3, so further key presses leave timeScale to the pause.
-            if (temp == 2)
+            // After this step currentPage is 3, so further keys leave timeScale to the pause.
+            if (currentPage == 2)
             {
                 AudioManager.Instance.PlaySFX("PageFlip");
                 panel.gameObject.SetActive(false);
                 Time.timeScale = 1f;
                 InTutorial = false;
-                temp++;
+                currentPage++;
                 return;
             }
         }
