@@ -18,7 +18,7 @@ public class ParallaxBackground : MonoBehaviour
             _parallaxScales = new float[_backgrounds.Length];
             for (int i = 0; i < _backgrounds.Length; i++)
             {
-                _parallaxScales[i] = (float)(i + 1) / (float)_backgrounds.Length;
+                _parallaxScales[i] = (float)(i + 1) / _backgrounds.Length;
             }
         }
     }
