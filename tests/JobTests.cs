@@ -73,8 +73,9 @@ public class JobTests : GameTest
         Player.Wait(1f);
         Assert.Equal(1.5f, bubble.transform.localScale.x);
         Assert.True(bubble.transform.position.y > y);
-        // An empty bubble pops after 3 s; one that caught a falling spider after 4 s.
-        Assert.True(WaitFor(() => !bubble, 3f));
+        // An empty bubble pops 3 s after it is blown; one that caught a falling spider 4 s after the
+        // catch.
+        Assert.True(WaitFor(() => !bubble, 6.5f));
         var explosion = Find<Destroyer>();
         Assert.True(explosion);
         Assert.True(WaitFor(() => !explosion, 1.5f));
